@@ -12,7 +12,6 @@ using LANNOLOR.Amelia.SimulationModule.Interface;
 using LANNOLOR.Mike1D.Generic;
 using LANNOLOR.Mike1D.Mike1DDataAccess;
 using Microsoft.Practices.ObjectBuilder;
-using LANNOLOR.Amelia.Infrastructure.Interface.UIExtensionSites;
 using Microsoft.Practices.CompositeUI;
 using Microsoft.Practices.CompositeUI.EventBroker;
 using Microsoft.Practices.CompositeUI.Utility;
@@ -161,6 +160,7 @@ namespace LANNOLOR.Amelia.SimulationModule
         {
             WorkItem.SmartParts.AddNew<RunSimulationView>(ViewNames.M1DSimulationModulesView);
             WorkItem.SmartParts.AddNew<SimulationRunMonitor>(ViewNames.SimulationRunMonitor);
+            WorkItem.SmartParts.AddNew<SimulationPeriodView.SimulationPeriodView>(ViewNames.SimulationPeriodView);
         }
         #endregion
         #region Event handlers

@@ -1,6 +1,5 @@
 using System.Windows.Forms;
 using LANNOLOR.Amelia.DbEditorCommon.BackNodeEditorBase;
-using LANNOLOR.Amelia.Navigator.Interface.NodeData;
 using LANNOLOR.Amelia.Navigator.Interface.Services;
 using LANNOLOR.Amelia.ProjectNodeData.Interface;
 

@@ -8,5 +8,6 @@ namespace LANNOLOR.Amelia.SimulationModule.Constants
     {
         public const string M1DSimulationModulesView = "M1DSimulationModulesView";
         public const string SimulationRunMonitor = "SimulationRunMonitor";
+        public const string SimulationPeriodView = "SimulationPeriodView";
     }
 }
