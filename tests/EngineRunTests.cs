@@ -1,0 +1,67 @@
+using System.IO;
+using System.Windows.Forms;
+using LANNOLOR.Amelia.DataModule.Interface.DataType;
+using LANNOLOR.Amelia.DataModule.Interface.Services;
+using LANNOLOR.Amelia.Shell;
+using LANNOLOR.Amelia.SimulationModule.Constants;
+using Microsoft.Practices.CompositeUI;
+using Microsoft.Practices.CompositeUI.Commands;
+using Xunit;
+
+namespace LANNOLOR.Amelia.SimulationModule.Tests
+{
+    /// <summary>The engine run as a separate process, followed by the engine panel.</summary>
+    public class EngineRunTests
+    {
+        /// <summary>Shows the engine panel and attaches a launcher, as RunEngine does behind the licence check.</summary>
+        private static RunSimulationView AttachRun(ShellForm shell, string projectFile)
+        {
+            WorkItem simulation = shell.RootWorkItem.WorkItems["SimulationWorkItem"];
+            var view = (RunSimulationView)simulation.SmartParts[ViewNames.M1DSimulationModulesView];
+            shell.RootWorkItem.Workspaces["DockManagerWorkspace"].Show(view);
+            var launcher = new LannolorEngineSimpleLauncher(projectFile, "LANNOLOR.Mike1D.Application.exe");
+            launcher.ExtraArguments.Add("-mz");
+            view.AttachEngineRun(launcher);
+            simulation.Commands[CommandNames.RunMIKE1DHD].Status = CommandStatus.Disabled;
+            return view;
+        }
+
+        [Fact]
+        public void EngineRunShowsLogAndProgressAndPublishesTheResult()
+        {
+            string project = TestHelpers.WriteProject(TestHelpers.ValidProject);
+            using (var shell = TestHelpers.OpenShell(project))
+            {
+                var data = shell.RootWorkItem.Services.Get<IDataTableContainer>();
+                ((IMConfigurationTable)data["m_Configuration"]).RunRR();
+                RunSimulationView view = AttachRun(shell, project);
+                var log = TestHelpers.Find<TextBox>(shell, "logTextBox");
+                TestHelpers.Pump(() => log.Text.Contains("Run RR finished"));
+
+                Assert.Contains("Run RR finished: " + Path.Combine(Path.GetDirectoryName(project), "RR1.res1d"), log.Text);
+                Assert.Contains("Time step 1 of 20\nTime step 2 of 20", TestHelpers.Find<RichTextBox>(view, "logRichTextBox").Text);
+                Assert.EndsWith("Simulation completed\n", TestHelpers.Find<RichTextBox>(view, "logRichTextBox").Text);
+                Assert.Equal(100, TestHelpers.Find<ProgressBar>(view, "progressBarLog").Value);
+                Assert.Equal(CommandStatus.Enabled, shell.RootWorkItem.Commands[CommandNames.RunMIKE1DHD].Status);
+            }
+        }
+
+        [Fact]
+        public void ClosingTheProjectEmptiesTheEnginePanel()
+        {
+            string project = TestHelpers.WriteProject(TestHelpers.ValidProject);
+            using (var shell = TestHelpers.OpenShell(project))
+            {
+                RunSimulationView view = AttachRun(shell, project);
+                var log = TestHelpers.Find<RichTextBox>(view, "logRichTextBox");
+                TestHelpers.Pump(() => log.Text.Contains("Time step 2"));
+
+                ((ToolStripMenuItem)shell.MainMenuStrip.Items[0]).DropDownItems["closeProjectMenuItem"].PerformClick();
+                TestHelpers.Pump(() => File.ReadAllText(Path.ChangeExtension(project, ".log")).Contains("Simulation completed"));
+                Application.DoEvents();
+                Assert.Equal(string.Empty, log.Text);
+                Assert.Equal(0, TestHelpers.Find<ProgressBar>(view, "progressBarLog").Value);
+            }
+        }
+    }
+}
