@@ -1,7 +1,9 @@
+using System;
 using System.IO;
 using System.Windows.Forms;
 using LANNOLOR.Amelia.DataModule.Interface.DataType;
 using LANNOLOR.Amelia.DataModule.Interface.Services;
+using LANNOLOR.Amelia.Infrastructure.Interface;
 using LANNOLOR.Amelia.Shell;
 using LANNOLOR.Amelia.SimulationModule.Constants;
 using Microsoft.Practices.CompositeUI;
@@ -61,6 +63,20 @@ namespace LANNOLOR.Amelia.SimulationModule.Tests
                 Application.DoEvents();
                 Assert.Equal(string.Empty, log.Text);
                 Assert.Equal(0, TestHelpers.Find<ProgressBar>(view, "progressBarLog").Value);
+            }
+        }
+
+        [Fact]
+        public void RunEngineStartsTheEngineProgramOnTheSavedProject()
+        {
+            string project = TestHelpers.WriteProject(TestHelpers.ValidProject);
+            using (var shell = TestHelpers.OpenShell(project))
+            {
+                Environment.CurrentDirectory = AppDomain.CurrentDomain.BaseDirectory;
+                var controller = ((ControlledWorkItem<ModuleController>)shell.RootWorkItem.WorkItems["SimulationWorkItem"]).Controller;
+                Assert.Empty(TestHelpers.AnswerMessageBoxes(DialogResult.OK, () => controller.RunEngine_ItemClick(this, EventArgs.Empty)));
+                string log = Path.ChangeExtension(project, ".log");
+                TestHelpers.Pump(() => File.Exists(log) && File.ReadAllText(log).Contains("Simulation completed"));
             }
         }
     }

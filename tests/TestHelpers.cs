@@ -37,6 +37,13 @@ namespace LANNOLOR.Amelia.SimulationModule.Tests
             }
         }
 
+        /// <summary>Runs the message loop for the given time.</summary>
+        public static void Wait(int milliseconds)
+        {
+            Stopwatch watch = Stopwatch.StartNew();
+            Pump(() => watch.ElapsedMilliseconds >= milliseconds);
+        }
+
         /// <summary>
         /// Runs the action, answering every message box it shows with the reply; returns the texts
         /// of those message boxes.
