@@ -114,9 +114,19 @@ namespace Microsoft.Practices.CompositeUI
 
         private Command FindCommand(string name)
         {
-            Command command;
-            if (_commands.TryGetValue(name, out command)) return command;
-            return Parent == null ? null : Parent.FindCommand(name);
+            return FindUp(name, workItem => workItem._commands);
+        }
+
+        /// <summary>The value under the key in this work item's store, else in its parent's, and so on up.</summary>
+        internal TValue FindUp<TKey, TValue>(TKey key, Func<WorkItem, Dictionary<TKey, TValue>> store) where TValue : class
+        {
+            for (WorkItem workItem = this; workItem != null; workItem = workItem.Parent)
+            {
+                TValue value;
+                if (store(workItem).TryGetValue(key, out value))
+                    return value;
+            }
+            return null;
         }
 
         internal object Build(Type type)
@@ -210,15 +220,10 @@ namespace Microsoft.Practices.CompositeUI
         {
             if (typeof(WorkItem).IsAssignableFrom(type) && type.IsInstanceOfType(_owner))
                 return _owner;
-            for (WorkItem workItem = _owner; workItem != null; workItem = workItem.Parent)
-            {
-                object service;
-                if (workItem.Services._services.TryGetValue(type, out service))
-                    return service;
-            }
-            if (ensureExists)
-                throw new InvalidOperationException("Service " + type.FullName + " is not available");
-            return null;
+            object service = _owner.FindUp(type, workItem => workItem.Services._services);
+            if (service != null || !ensureExists)
+                return service;
+            throw new InvalidOperationException("Service " + type.FullName + " is not available");
         }
     }
 
@@ -333,16 +338,7 @@ namespace Microsoft.Practices.CompositeUI
 
         public IWorkspace this[string name]
         {
-            get
-            {
-                for (WorkItem workItem = _owner; workItem != null; workItem = workItem.Parent)
-                {
-                    IWorkspace workspace;
-                    if (workItem.Workspaces._workspaces.TryGetValue(name, out workspace))
-                        return workspace;
-                }
-                return null;
-            }
+            get { return _owner.FindUp(name, workItem => workItem.Workspaces._workspaces); }
         }
     }
 
@@ -380,13 +376,7 @@ namespace Microsoft.Practices.CompositeUI
 
         private UIExtensionSite Find(string name)
         {
-            for (WorkItem workItem = _owner; workItem != null; workItem = workItem.Parent)
-            {
-                UIExtensionSite site;
-                if (workItem.UIExtensionSites._sites.TryGetValue(name, out site))
-                    return site;
-            }
-            return null;
+            return _owner.FindUp(name, workItem => workItem.UIExtensionSites._sites);
         }
     }
 
