@@ -67,12 +67,15 @@ namespace LANNOLOR.Amelia.SimulationModule
         #region Launcher callbacks
 
         /// <summary>
-        /// Raised on the launcher's thread, so the view is updated through BeginInvoke.
+        /// Raised on the launcher's thread, so the view is updated through BeginInvoke; an update
+        /// that arrives after DetachEngineRun is dropped.
         /// </summary>
         private void Launcher_EngineStatusCB(LannolorEngineSimpleLauncher.EngineStatusType type)
         {
             BeginInvoke((MethodInvoker)delegate
             {
+                if (_launcher == null)
+                    return;
                 if (type == LannolorEngineSimpleLauncher.EngineStatusType.SimStart)
                 {
                     Clear();
@@ -95,6 +98,8 @@ namespace LANNOLOR.Amelia.SimulationModule
                 return;
             BeginInvoke((MethodInvoker)delegate
             {
+                if (_launcher == null)
+                    return;
                 if (type == LannolorEngineSimpleLauncher.EngineRTInfoType.LogUpdate)
                 {
                     logRichTextBox.AppendText(string.Join("\n", sa));
