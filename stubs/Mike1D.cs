@@ -6,7 +6,6 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Threading;
-using System.Windows.Forms;
 using LANNOLOR.Mike1D.Generic;
 using LANNOLOR.Mike1D.Mike1DDataAccess;
 
@@ -89,12 +88,10 @@ namespace LANNOLOR.Mike1D.Generic
         {
         }
 
+        /// <summary>The stand-in keeps no name; callers name the step for their own reading.</summary>
         public Diagnostics(string name)
         {
-            Name = name;
         }
-
-        public string Name { get; private set; }
 
         public IDiagnosticItems ErrorsRecursive
         {
