@@ -262,9 +262,12 @@ namespace Microsoft.Practices.CompositeUI
             _owner = owner;
         }
 
+        /// <summary>Builds an object into the work item; building already joins it.</summary>
         public TItem AddNew<TItem>()
         {
-            return (TItem)Add(_owner.Build(typeof(TItem)));
+            object item = _owner.Build(typeof(TItem));
+            _items.Add(item);
+            return (TItem)item;
         }
 
         /// <summary>Joins an object made elsewhere: its dependencies, handlers and subscriptions.</summary>

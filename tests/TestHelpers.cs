@@ -51,12 +51,15 @@ namespace LANNOLOR.Amelia.SimulationModule.Tests
         public static List<string> AnswerMessageBoxes(DialogResult reply, Action action)
         {
             var texts = new List<string>();
+            var answered = new HashSet<Form>();
             using (var timer = new System.Windows.Forms.Timer { Interval = 50 })
             {
                 timer.Tick += (sender, e) =>
                 {
                     foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList())
                     {
+                        if (!answered.Add(box))
+                            continue;
                         texts.Add((string)box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box));
                         box.DialogResult = reply;
                     }

@@ -39,6 +39,20 @@ namespace LANNOLOR.Amelia.SimulationModule.Tests
         }
 
         [Fact]
+        public void ValidateWithoutASavedProjectSaysSoOnce()
+        {
+            using (var shell = TestHelpers.OpenShell(string.Empty))
+            {
+                var texts = TestHelpers.AnswerMessageBoxes(DialogResult.OK, () =>
+                {
+                    ((ToolStripMenuItem)shell.MainMenuStrip.Items[0]).DropDownItems["validateMenuItem"].PerformClick();
+                    TestHelpers.Wait(500);
+                });
+                Assert.Equal(new[] { "The project file is not saved, please save it before running the engine" }, texts);
+            }
+        }
+
+        [Fact]
         public void StatusCountsLoadErrorsApartFromValidationIssues()
         {
             using (var shell = TestHelpers.OpenShell(string.Empty))
