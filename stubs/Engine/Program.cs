@@ -42,10 +42,9 @@ namespace LANNOLOR.Mike1D.Application
                 write("ERROR: " + ex.Message);
                 return 1;
             }
-            foreach (IDiagnosticItem item in diagnostics.ErrorsRecursive)
-                write("ERROR: " + item.Message);
-            foreach (IDiagnosticItem item in diagnostics.WarningsRecursive)
-                write("WARNING: " + item.Message);
+            var report = new DiagnosticsHandler();
+            report.MessageEvent += (type, message) => write(type.ToString().ToUpperInvariant() + ": " + message);
+            report.Report(diagnostics);
             if (diagnostics.ErrorCountRecursive > 0)
             {
                 write("Simulation failed");
