@@ -58,7 +58,7 @@ namespace LANNOLOR.Amelia.SimulationModule.Tests
                 var log = TestHelpers.Find<RichTextBox>(view, "logRichTextBox");
                 TestHelpers.Pump(() => log.Text.Contains("Time step 2"));
 
-                ((ToolStripMenuItem)shell.MainMenuStrip.Items[0]).DropDownItems["closeProjectMenuItem"].PerformClick();
+                TestHelpers.ClickMenu(shell, "closeProjectMenuItem");
                 TestHelpers.Pump(() => File.ReadAllText(Path.ChangeExtension(project, ".log")).Contains("Simulation completed"));
                 Application.DoEvents();
                 Assert.Equal(string.Empty, log.Text);

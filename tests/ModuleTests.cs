@@ -1,6 +1,5 @@
 using System.Linq;
 using DevExpress.XtraBars;
-using DevExpress.XtraBars.Ribbon;
 using LANNOLOR.Amelia.SimulationModule.Constants;
 using LANNOLOR.Amelia.SimulationModule.Properties;
 using Microsoft.Practices.CompositeUI;
@@ -17,8 +16,7 @@ namespace LANNOLOR.Amelia.SimulationModule.Tests
             using (var shell = TestHelpers.OpenShell(string.Empty))
             {
                 WorkItem root = shell.RootWorkItem;
-                var group = (RibbonPageGroup)root.UIExtensionSites[UIExtensionSiteNames.RunSimulationGroup].UIElement;
-                BarButtonItem[] buttons = group.Items.Cast<BarButtonItem>().ToArray();
+                BarButtonItem[] buttons = TestHelpers.Buttons(shell);
                 Assert.Equal(new[] { Resources.RunMIKE1DHD, "Run MIKE1D Inprocess", Resources.RunMIKE1DRR, Resources.RunMIKE1DHDRR, Resources.ExportTom1dx },
                     buttons.Select(b => b.Caption));
                 Assert.All(buttons, b => Assert.False(b.Enabled));

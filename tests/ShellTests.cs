@@ -2,12 +2,8 @@ using System;
 using System.Linq;
 using System.Windows.Forms;
 using DevExpress.XtraBars;
-using DevExpress.XtraBars.Ribbon;
 using LANNOLOR.Amelia.DataModule.Interface.DataType;
 using LANNOLOR.Amelia.DataModule.Interface.Services;
-using LANNOLOR.Amelia.Shell;
-using LANNOLOR.Amelia.SimulationModule.Constants;
-using Microsoft.Practices.CompositeUI;
 using Xunit;
 
 namespace LANNOLOR.Amelia.SimulationModule.Tests
@@ -15,24 +11,13 @@ namespace LANNOLOR.Amelia.SimulationModule.Tests
     /// <summary>The jobs reached from the shell's window.</summary>
     public class ShellTests
     {
-        private static BarButtonItem[] Buttons(ShellForm shell)
-        {
-            var group = (RibbonPageGroup)shell.RootWorkItem.UIExtensionSites[UIExtensionSiteNames.RunSimulationGroup].UIElement;
-            return group.Items.Cast<BarButtonItem>().ToArray();
-        }
-
-        private static void ClickMenu(ShellForm shell, string name)
-        {
-            ((ToolStripMenuItem)shell.MainMenuStrip.Items[0]).DropDownItems[name].PerformClick();
-        }
-
         [Fact]
         public void RunCommandsStopAtTheLicenceCheck()
         {
             using (var shell = TestHelpers.OpenShell(TestHelpers.WriteProject(TestHelpers.ValidProject)))
             {
                 var data = shell.RootWorkItem.Services.Get<IDataTableContainer>();
-                foreach (BarButtonItem button in Buttons(shell).Take(4))
+                foreach (BarButtonItem button in TestHelpers.Buttons(shell).Take(4))
                 {
                     Assert.True(button.Enabled);
                     Assert.Equal(new[] { "Can't run simulation due to License check failure." },
@@ -48,7 +33,7 @@ namespace LANNOLOR.Amelia.SimulationModule.Tests
         {
             using (var shell = TestHelpers.OpenShell(TestHelpers.WriteProject(TestHelpers.ValidProject)))
             {
-                Buttons(shell)[4].PerformClick();
+                TestHelpers.Buttons(shell)[4].PerformClick();
                 Assert.Contains("2D flooding run requested", TestHelpers.Find<TextBox>(shell, "logTextBox").Text);
             }
         }
@@ -58,7 +43,7 @@ namespace LANNOLOR.Amelia.SimulationModule.Tests
         {
             using (var shell = TestHelpers.OpenShell(string.Empty))
             {
-                ClickMenu(shell, "simulationPeriodMenuItem");
+                TestHelpers.ClickMenu(shell, "simulationPeriodMenuItem");
                 var view = (SimulationPeriodView.SimulationPeriodView)shell.RootWorkItem.Workspaces["ShellMdiContentWorkspace"].SmartParts.Single();
                 Assert.Equal("SimulationPeriod", view.NodeIdKey);
                 Assert.True(view.Visible);
@@ -70,7 +55,7 @@ namespace LANNOLOR.Amelia.SimulationModule.Tests
         {
             using (var shell = TestHelpers.OpenShell(string.Empty))
             {
-                ClickMenu(shell, "simulationPeriodMenuItem");
+                TestHelpers.ClickMenu(shell, "simulationPeriodMenuItem");
                 var view = (SimulationPeriodView.SimulationPeriodView)shell.RootWorkItem.Workspaces["ShellMdiContentWorkspace"].SmartParts.Single();
                 var start = TestHelpers.Find<DateTimePicker>(view, "dateTimePickerStart");
                 var end = TestHelpers.Find<DateTimePicker>(view, "dateTimePickerEnd");

@@ -6,7 +6,10 @@ using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
+using DevExpress.XtraBars;
+using DevExpress.XtraBars.Ribbon;
 using LANNOLOR.Amelia.Shell;
+using LANNOLOR.Amelia.SimulationModule.Constants;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -85,6 +88,19 @@ namespace LANNOLOR.Amelia.SimulationModule.Tests
         public static T Find<T>(Control parent, string name) where T : Control
         {
             return (T)parent.Controls.Find(name, true).Single();
+        }
+
+        /// <summary>Clicks the named item of the shell's Project menu.</summary>
+        public static void ClickMenu(ShellForm shell, string name)
+        {
+            ((ToolStripMenuItem)shell.MainMenuStrip.Items[0]).DropDownItems[name].PerformClick();
+        }
+
+        /// <summary>The buttons of the module's run group, in order.</summary>
+        public static BarButtonItem[] Buttons(ShellForm shell)
+        {
+            var group = (RibbonPageGroup)shell.RootWorkItem.UIExtensionSites[UIExtensionSiteNames.RunSimulationGroup].UIElement;
+            return group.Items.Cast<BarButtonItem>().ToArray();
         }
     }
 }

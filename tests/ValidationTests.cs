@@ -27,7 +27,7 @@ namespace LANNOLOR.Amelia.SimulationModule.Tests
             using (var shell = TestHelpers.OpenShell(project))
             {
                 var log = TestHelpers.Find<TextBox>(shell, "logTextBox");
-                ((ToolStripMenuItem)shell.MainMenuStrip.Items[0]).DropDownItems["validateMenuItem"].PerformClick();
+                TestHelpers.ClickMenu(shell, "validateMenuItem");
                 TestHelpers.Pump(() => log.Text.Contains("Engine load performed"));
 
                 Assert.Equal("3 issues found during engine load and validation (2 errors)", Status(shell));
@@ -45,7 +45,7 @@ namespace LANNOLOR.Amelia.SimulationModule.Tests
             {
                 var texts = TestHelpers.AnswerMessageBoxes(DialogResult.OK, () =>
                 {
-                    ((ToolStripMenuItem)shell.MainMenuStrip.Items[0]).DropDownItems["validateMenuItem"].PerformClick();
+                    TestHelpers.ClickMenu(shell, "validateMenuItem");
                     TestHelpers.Wait(500);
                 });
                 Assert.Equal(new[] { "The project file is not saved, please save it before running the engine" }, texts);
