@@ -151,8 +151,8 @@ namespace LANNOLOR.Amelia.SimulationModule
         }
 
         /// <summary>
-        /// Does nothing if the setup file is missing. A previous engine is killed hard before a new
-        /// monitor thread starts.
+        /// Does nothing if the setup file is missing. A previous engine's monitor is stopped and the
+        /// engine killed hard before a new monitor thread starts.
         /// </summary>
         public void Start()
         {
@@ -160,6 +160,7 @@ namespace LANNOLOR.Amelia.SimulationModule
             {
                 if (_EngineProcess != null)
                 {
+                    StopMonitor();
                     End(false);
                     _EngineProcess.Close();
                 }
@@ -221,15 +222,18 @@ namespace LANNOLOR.Amelia.SimulationModule
         [DllImport("kernel32.dll")]
         static extern IntPtr OpenThread(ThreadAccess dwDesiredAccess, bool bInheritHandle, uint dwThreadId);
         [DllImport("kernel32.dll")]
-        static extern uint SuspendThread(IntPtr hThread);
+        static extern int SuspendThread(IntPtr hThread);
         [DllImport("kernel32.dll")]
         static extern int ResumeThread(IntPtr hThread);
+        [DllImport("kernel32.dll")]
+        static extern bool CloseHandle(IntPtr hObject);
 
         public void Suspend()
         {
             if (_EngineProcess == null || _EngineProcess.HasExited || IsEngineSuspend)
             {
-                IsEngineSuspend = false;
+                // An engine already suspended stays so; only a missing or exited one clears the flag.
+                IsEngineSuspend = IsEngineSuspend && _EngineProcess != null && !_EngineProcess.HasExited;
                 return;
             }
 
@@ -247,6 +251,7 @@ namespace LANNOLOR.Amelia.SimulationModule
 
                 if (SuspendThread(pOpenThread) < 0)
                     IsEngineSuspend = false;
+                CloseHandle(pOpenThread);
             }
         }
 
@@ -265,6 +270,7 @@ namespace LANNOLOR.Amelia.SimulationModule
 
                 if (ResumeThread(pOpenThread) < 0)
                     IsEngineSuspend = true;
+                CloseHandle(pOpenThread);
             }
         }
 

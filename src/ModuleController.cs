@@ -179,11 +179,10 @@ namespace LANNOLOR.Amelia.SimulationModule
                     // the catch block rethrows it.
                     string viewName = eventArgs.Data[0] as string;
                     IBackNodeEditor view = WorkItem.SmartParts[viewName] as IBackNodeEditor;
-                    // The view is shown before the null check, so the workspace also receives null
-                    // when the name doesn't match an IBackNodeEditor.
-                    this.WorkItem.Workspaces["ShellMdiContentWorkspace"].Show(view);
+                    // Nothing is shown when the name doesn't match an IBackNodeEditor.
                     if (view != null)
                     {
+                        this.WorkItem.Workspaces["ShellMdiContentWorkspace"].Show(view);
                         view.SetPresenterNodeViewIdKey(eventArgs.Data[1] as string);
                     }
                 }
@@ -271,7 +270,7 @@ namespace LANNOLOR.Amelia.SimulationModule
             }
             if (diagnostics.WarningCountRecursive > 0)
             {
-                WorkItem.EventTopics["StatusUpdate"].Fire(this, new StatusInfoEventArgs(String.Format("{0} warning(s) found during engine load", diagnostics.WarningCountRecursive), true, TraceEventType.Error, -1, 100), null, PublicationScope.Global);
+                WorkItem.EventTopics["StatusUpdate"].Fire(this, new StatusInfoEventArgs(String.Format("{0} warning(s) found during engine load", diagnostics.WarningCountRecursive), true, TraceEventType.Warning, -1, 100), null, PublicationScope.Global);
             }
             // Without loaded data there is nothing to validate, so only the load diagnostics are
             // published.
@@ -305,7 +304,7 @@ namespace LANNOLOR.Amelia.SimulationModule
             else
             {
                 if (newDiagnostics.IssueCountRecursive == 0) message2 = "";
-                WorkItem.EventTopics["StatusUpdate"].Fire(this, new StatusInfoEventArgs(String.Format("{0} issues found during engine load and validation {1}", newDiagnostics.IssueCountRecursive, message2), true, TraceEventType.Error, -1, 100), null, PublicationScope.Global);                
+                WorkItem.EventTopics["StatusUpdate"].Fire(this, new StatusInfoEventArgs(String.Format("{0} issues found during engine load and validation {1}", newDiagnostics.IssueCountRecursive, message2), newDiagnostics.IssueCountRecursive > 0, newDiagnostics.IssueCountRecursive > 0 ? TraceEventType.Error : TraceEventType.Information, -1, 100), null, PublicationScope.Global);                
             }
             HandleDiagnostics(newDiagnostics);
             _logService.AddToView(String.Format("Engine load performed in {0} seconds", stopwatch.Elapsed.TotalSeconds), TraceEventType.Verbose);
@@ -408,7 +407,8 @@ namespace LANNOLOR.Amelia.SimulationModule
                     CreateNoWindow = true,
                     UseShellExecute = false
                 };
-                Process.Start(processInfo);
+                // Disposing releases only the handle; the engine keeps running.
+                Process.Start(processInfo).Dispose();
             }
             catch (Exception ex)
             {

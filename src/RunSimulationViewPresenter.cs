@@ -34,6 +34,8 @@ namespace LANNOLOR.Amelia.SimulationModule
 		private void View_RunEngineFinished(object sender, EventArgs e)
 		{
 			WorkItem.Commands["RunMIKE1DHD"].Status = CommandStatus.Enabled;
+			WorkItem.Commands["RunMIKE1DRR"].Status = CommandStatus.Enabled;
+			WorkItem.Commands["RunMIKE1DHDRR"].Status = CommandStatus.Enabled;
 
             var dataTables = WorkItem.Services.Get<IDataTableContainer>(true);
 		    var configTable = (IMConfigurationTable) dataTables["m_Configuration"];
@@ -241,6 +243,8 @@ namespace LANNOLOR.Amelia.SimulationModule
             	
                 // set enabled status to false
                 WorkItem.Commands["RunMIKE1DHD"].Status = CommandStatus.Disabled;
+                WorkItem.Commands["RunMIKE1DRR"].Status = CommandStatus.Disabled;
+                WorkItem.Commands["RunMIKE1DHDRR"].Status = CommandStatus.Disabled;
             }
             catch (Exception e)
             {

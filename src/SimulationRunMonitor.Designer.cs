@@ -57,7 +57,7 @@ namespace LANNOLOR.Amelia.SimulationModule
             this.textBoxMessage.ReadOnly = true;
             this.textBoxMessage.Size = new System.Drawing.Size(140, 20);
             this.textBoxMessage.TabIndex = 3;
-            this.toolTip.SetToolTip(this.textBoxMessage, "Speed");
+            this.toolTip.SetToolTip(this.textBoxMessage, "Message");
             // 
             // textBoxSpeed
             // 
@@ -67,7 +67,7 @@ namespace LANNOLOR.Amelia.SimulationModule
             this.textBoxSpeed.ReadOnly = true;
             this.textBoxSpeed.Size = new System.Drawing.Size(131, 20);
             this.textBoxSpeed.TabIndex = 4;
-            this.toolTip.SetToolTip(this.textBoxSpeed, "Message");
+            this.toolTip.SetToolTip(this.textBoxSpeed, "Speed");
             // 
             // textBoxEndTime
             // 

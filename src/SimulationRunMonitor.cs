@@ -515,6 +515,7 @@ namespace LANNOLOR.Amelia.SimulationModule
         {
             if (disposing)
             {
+                _timer.Dispose();
                 if (_presenter != null)
                 {
                     _presenter.Dispose();

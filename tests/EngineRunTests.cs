@@ -1,5 +1,7 @@
 using System;
+using System.Drawing;
 using System.IO;
+using System.Reflection;
 using System.Windows.Forms;
 using LANNOLOR.Amelia.DataModule.Interface.DataType;
 using LANNOLOR.Amelia.DataModule.Interface.Services;
@@ -24,7 +26,8 @@ namespace LANNOLOR.Amelia.SimulationModule.Tests
             var launcher = new LannolorEngineSimpleLauncher(projectFile, "LANNOLOR.Mike1D.Application.exe");
             launcher.ExtraArguments.Add("-mz");
             view.AttachEngineRun(launcher);
-            simulation.Commands[CommandNames.RunMIKE1DHD].Status = CommandStatus.Disabled;
+            foreach (string command in new[] { CommandNames.RunMIKE1DHD, CommandNames.RunMIKE1DRR, CommandNames.RunMIKE1DHDRR })
+                simulation.Commands[command].Status = CommandStatus.Disabled;
             return view;
         }
 
@@ -44,7 +47,20 @@ namespace LANNOLOR.Amelia.SimulationModule.Tests
                 Assert.Contains("Time step 1 of 20\nTime step 2 of 20", TestHelpers.Find<RichTextBox>(view, "logRichTextBox").Text);
                 Assert.EndsWith("Simulation completed\n", TestHelpers.Find<RichTextBox>(view, "logRichTextBox").Text);
                 Assert.Equal(100, TestHelpers.Find<ProgressBar>(view, "progressBarLog").Value);
-                Assert.Equal(CommandStatus.Enabled, shell.RootWorkItem.Commands[CommandNames.RunMIKE1DHD].Status);
+                WorkItem simulation = shell.RootWorkItem.WorkItems["SimulationWorkItem"];
+                foreach (string command in new[] { CommandNames.RunMIKE1DHD, CommandNames.RunMIKE1DRR, CommandNames.RunMIKE1DHDRR })
+                    Assert.Equal(CommandStatus.Enabled, simulation.Commands[command].Status);
+
+                // A strip uncovered in the middle of the full bar is painted filled.
+                var bar = TestHelpers.Find<ProgressBar>(view, "progressBarLog");
+                using (var bitmap = new Bitmap(bar.Width, bar.Height))
+                using (Graphics graphics = Graphics.FromImage(bitmap))
+                {
+                    var strip = new Rectangle(bar.Width / 2, 0, 10, bar.Height);
+                    graphics.SetClip(strip);
+                    typeof(Control).GetMethod("OnPaint", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(bar, new object[] { new PaintEventArgs(graphics, strip) });
+                    Assert.Equal(bar.ForeColor.ToArgb(), bitmap.GetPixel(bar.Width / 2 + 5, bar.Height / 2).ToArgb());
+                }
             }
         }
 

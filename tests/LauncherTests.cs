@@ -74,10 +74,30 @@ namespace LANNOLOR.Amelia.SimulationModule.Tests
             Assert.Equal(3, run.Launcher.PrcPriority);
             run.Launcher.PrcPriority = 2;
             Assert.Equal(2, run.Launcher.PrcPriority);
+            run.Launcher.IsEngineSuspend = true;
+            run.Launcher.Suspend();
+            Assert.True(run.Launcher.IsEngineSuspend);
+            run.Launcher.IsEngineSuspend = false;
             run.Launcher.End(false);
             TestHelpers.Pump(() => run.Has(Status.SimEnd), 2000);
 
             Assert.DoesNotContain("Simulation", run.Log.Replace("Simulation started", ""));
+        }
+
+        [Fact]
+        public void StartingAgainKillsTheRunningEngineAndRunsAnew()
+        {
+            var run = new Run();
+            run.Launcher.Start();
+            TestHelpers.Pump(() => run.Log.Contains("Time step 2"));
+            Assert.Empty(TestHelpers.AnswerMessageBoxes(System.Windows.Forms.DialogResult.OK, () =>
+            {
+                run.Launcher.Start();
+                TestHelpers.Pump(() => run.Has(Status.SimEnd));
+            }));
+
+            Assert.EndsWith("Simulation completed\n", run.Log);
+            Assert.Equal(1, run.Log.Split('\n').Count(line => line == "Simulation completed"));
         }
 
         [Fact]

@@ -1,9 +1,13 @@
 using System;
+using System.ComponentModel;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using DevExpress.XtraBars;
 using LANNOLOR.Amelia.DataModule.Interface.DataType;
 using LANNOLOR.Amelia.DataModule.Interface.Services;
+using Microsoft.Practices.CompositeUI.EventBroker;
+using Microsoft.Practices.CompositeUI.Utility;
 using Xunit;
 
 namespace LANNOLOR.Amelia.SimulationModule.Tests
@@ -43,6 +47,10 @@ namespace LANNOLOR.Amelia.SimulationModule.Tests
         {
             using (var shell = TestHelpers.OpenShell(string.Empty))
             {
+                var unknown = new DataEventArgs<object[]>(new object[] { "NoSuchView", "NoSuchNode" });
+                shell.RootWorkItem.EventTopics["topic://SimulationModule/SimulationViewsActive"].Fire(this, unknown, null, PublicationScope.Global);
+                Assert.Empty(shell.RootWorkItem.Workspaces["ShellMdiContentWorkspace"].SmartParts);
+
                 TestHelpers.ClickMenu(shell, "simulationPeriodMenuItem");
                 var view = (SimulationPeriodView.SimulationPeriodView)shell.RootWorkItem.Workspaces["ShellMdiContentWorkspace"].SmartParts.Single();
                 Assert.Equal("SimulationPeriod", view.NodeIdKey);
@@ -73,6 +81,14 @@ namespace LANNOLOR.Amelia.SimulationModule.Tests
                 box("tbMin").Text = "1.5";
                 Assert.False(view.ValidateChildren());
                 Assert.Equal(string.Empty, box("tbMin").Text);
+
+                // Leaving the day box with an end past the pickers' range.
+                box("tbDay").Text = "99999999";
+                var leaving = new CancelEventArgs();
+                typeof(Control).GetMethod("OnValidating", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(box("tbDay"), new object[] { leaving });
+                Assert.True(leaving.Cancel);
+                Assert.Equal(string.Empty, box("tbDay").Text);
+                Assert.Equal(new DateTime(2020, 1, 3, 6, 3, 4), end.Value);
             }
         }
     }

@@ -134,8 +134,9 @@ namespace LANNOLOR.Amelia.SimulationModule.SimulationPeriodView
         }
 
         /// <summary>
-        /// Shared by the four duration boxes. Text that is not an integer cancels validation, which
-        /// keeps focus in the box, and clears it. Empty text counts as zero.
+        /// Shared by the four duration boxes. Text that is not an integer, or that puts the end out
+        /// of the pickers' range, cancels validation, which keeps focus in the box, and clears it.
+        /// Empty text counts as zero.
         /// </summary>
         private void texbox_Validating(object sender, System.ComponentModel.CancelEventArgs e)
         {
@@ -147,7 +148,17 @@ namespace LANNOLOR.Amelia.SimulationModule.SimulationPeriodView
                 var result = _TextboxIntegerValidation(tb, out val);
                 if (result)
                 {
-                    _CalEndDateTime();
+                    try
+                    {
+                        _CalEndDateTime();
+                    }
+                    catch (System.ArgumentOutOfRangeException)
+                    {
+                        // An end past the last date the pickers take is refused like text that
+                        // is not an integer.
+                        e.Cancel = true;
+                        tb.ResetText();
+                    }
                 }
                 else
                 {

@@ -47,7 +47,7 @@ namespace LANNOLOR.Amelia.SimulationModule.Views.RunSimulationView
 
         protected override void OnPaint(PaintEventArgs e)
         {
-            Rectangle rec = e.ClipRectangle;
+            Rectangle rec = ClientRectangle;
            
             // Width scales with Value/Maximum, less a 4-pixel inset, e.g. a width of 200 at Value
             // 50 of 100 gives 96.
@@ -56,14 +56,15 @@ namespace LANNOLOR.Amelia.SimulationModule.Views.RunSimulationView
             // The themed track is drawn only when visual styles are available; the fill is drawn
             // either way.
             if (ProgressBarRenderer.IsSupported)
-                ProgressBarRenderer.DrawHorizontalBar(e.Graphics, e.ClipRectangle);
+                ProgressBarRenderer.DrawHorizontalBar(e.Graphics, ClientRectangle);
 
             rec.Height = rec.Height - 4;
 
-            Brush b = new SolidBrush(ForeColor);
-
-            // The fill sits 2 pixels inside the top-left edge.
-            e.Graphics.FillRectangle(b, 2, 2, rec.Width, rec.Height);
+            using (Brush b = new SolidBrush(ForeColor))
+            {
+                // The fill sits 2 pixels inside the top-left edge.
+                e.Graphics.FillRectangle(b, 2, 2, rec.Width, rec.Height);
+            }
         }
 
         /// <summary>
