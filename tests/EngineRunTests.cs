@@ -17,6 +17,9 @@ namespace LANNOLOR.Amelia.SimulationModule.Tests
     /// <summary>The engine run as a separate process, followed by the engine panel.</summary>
     public class EngineRunTests
     {
+        /// <summary>The run commands that an engine run disables until it ends.</summary>
+        private static readonly string[] RunCommands = { CommandNames.RunMIKE1DHD, CommandNames.RunMIKE1DRR, CommandNames.RunMIKE1DHDRR };
+
         /// <summary>Shows the engine panel and attaches a launcher, as RunEngine does behind the licence check.</summary>
         private static RunSimulationView AttachRun(ShellForm shell, string projectFile)
         {
@@ -26,7 +29,7 @@ namespace LANNOLOR.Amelia.SimulationModule.Tests
             var launcher = new LannolorEngineSimpleLauncher(projectFile, "LANNOLOR.Mike1D.Application.exe");
             launcher.ExtraArguments.Add("-mz");
             view.AttachEngineRun(launcher);
-            foreach (string command in new[] { CommandNames.RunMIKE1DHD, CommandNames.RunMIKE1DRR, CommandNames.RunMIKE1DHDRR })
+            foreach (string command in RunCommands)
                 simulation.Commands[command].Status = CommandStatus.Disabled;
             return view;
         }
@@ -46,13 +49,13 @@ namespace LANNOLOR.Amelia.SimulationModule.Tests
                 Assert.Contains("Run RR finished: " + Path.Combine(Path.GetDirectoryName(project), "RR1.res1d"), log.Text);
                 Assert.Contains("Time step 1 of 20\nTime step 2 of 20", TestHelpers.Find<RichTextBox>(view, "logRichTextBox").Text);
                 Assert.EndsWith("Simulation completed\n", TestHelpers.Find<RichTextBox>(view, "logRichTextBox").Text);
-                Assert.Equal(100, TestHelpers.Find<ProgressBar>(view, "progressBarLog").Value);
+                var bar = TestHelpers.Find<ProgressBar>(view, "progressBarLog");
+                Assert.Equal(100, bar.Value);
                 WorkItem simulation = shell.RootWorkItem.WorkItems["SimulationWorkItem"];
-                foreach (string command in new[] { CommandNames.RunMIKE1DHD, CommandNames.RunMIKE1DRR, CommandNames.RunMIKE1DHDRR })
+                foreach (string command in RunCommands)
                     Assert.Equal(CommandStatus.Enabled, simulation.Commands[command].Status);
 
                 // A strip uncovered in the middle of the full bar is painted filled.
-                var bar = TestHelpers.Find<ProgressBar>(view, "progressBarLog");
                 using (var bitmap = new Bitmap(bar.Width, bar.Height))
                 using (Graphics graphics = Graphics.FromImage(bitmap))
                 {
