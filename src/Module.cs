@@ -32,10 +32,10 @@ namespace LANNOLOR.Amelia.SimulationModule
             base.Load();
             // The child work item is added to the root work item, so its commands and extension
             // sites sit beneath it.
-            ControlledWorkItem<ModuleController> co = _rootWorkItem.WorkItems.AddNew<ControlledWorkItem<ModuleController>>("SimulationWorkItem");
+            ControlledWorkItem<ModuleController> controlledWorkItem = _rootWorkItem.WorkItems.AddNew<ControlledWorkItem<ModuleController>>("SimulationWorkItem");
             // Run registers the ribbon buttons and views, so it must follow the creation of the
             // work item.
-            co.Controller.Run();
+            controlledWorkItem.Controller.Run();
         }
 
         #endregion

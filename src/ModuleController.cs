@@ -226,12 +226,12 @@ namespace LANNOLOR.Amelia.SimulationModule
             stopwatch.Start();
             var connection = Connection.Create(new Mike1D.Generic.FilePath(projectFile.ProjectFilePath));
             // FlexibleLoad is off, so a load problem shows up as an exception or as a diagnostic.
-            var mik1DIODataAccessor = new Mike1DBridge { FlexibleLoad = false };
+            var mike1DBridge = new Mike1DBridge { FlexibleLoad = false };
             var diagnostics = new Diagnostics("Load");
             Mike1DData mike1DData = null;
             try
             {
-                mike1DData = mik1DIODataAccessor.Open(connection, diagnostics);
+                mike1DData = mike1DBridge.Open(connection, diagnostics);
             }
             catch (Exception ex)
             {
@@ -296,15 +296,15 @@ namespace LANNOLOR.Amelia.SimulationModule
                 return false;
             }
             stopwatch.Stop();
-            string message2 = newDiagnostics.ErrorCountRecursive == 1 ? "(1 error)" : String.Format("({0} errors)", newDiagnostics.ErrorCountRecursive);
+            string validationMessage = newDiagnostics.ErrorCountRecursive == 1 ? "(1 error)" : String.Format("({0} errors)", newDiagnostics.ErrorCountRecursive);
             if (newDiagnostics.IssueCountRecursive == 1)
             {
-                WorkItem.EventTopics["StatusUpdate"].Fire(this, new StatusInfoEventArgs(String.Format("1 issue found during engine load and validation {0}", message2), false, TraceEventType.Information, -1, 100), null, PublicationScope.Global);
+                WorkItem.EventTopics["StatusUpdate"].Fire(this, new StatusInfoEventArgs(String.Format("1 issue found during engine load and validation {0}", validationMessage), false, TraceEventType.Information, -1, 100), null, PublicationScope.Global);
             }
             else
             {
-                if (newDiagnostics.IssueCountRecursive == 0) message2 = "";
-                WorkItem.EventTopics["StatusUpdate"].Fire(this, new StatusInfoEventArgs(String.Format("{0} issues found during engine load and validation {1}", newDiagnostics.IssueCountRecursive, message2), newDiagnostics.IssueCountRecursive > 0, newDiagnostics.IssueCountRecursive > 0 ? TraceEventType.Error : TraceEventType.Information, -1, 100), null, PublicationScope.Global);                
+                if (newDiagnostics.IssueCountRecursive == 0) validationMessage = "";
+                WorkItem.EventTopics["StatusUpdate"].Fire(this, new StatusInfoEventArgs(String.Format("{0} issues found during engine load and validation {1}", newDiagnostics.IssueCountRecursive, validationMessage), newDiagnostics.IssueCountRecursive > 0, newDiagnostics.IssueCountRecursive > 0 ? TraceEventType.Error : TraceEventType.Information, -1, 100), null, PublicationScope.Global);                
             }
             HandleDiagnostics(newDiagnostics);
             _logService.AddToView(String.Format("Engine load performed in {0} seconds", stopwatch.Elapsed.TotalSeconds), TraceEventType.Verbose);

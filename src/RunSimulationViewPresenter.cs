@@ -97,7 +97,7 @@ namespace LANNOLOR.Amelia.SimulationModule
 		}
 
 		[CommandHandler("RunMIKE1DHDRR")]
-		public void RunEngineRRHD_ItemClick(object sender, EventArgs e)
+		public void RunEngineHDRR_ItemClick(object sender, EventArgs e)
 		{
             RunEngine(MUSimulationOption.HDRR);
 		}
@@ -223,9 +223,9 @@ namespace LANNOLOR.Amelia.SimulationModule
                 }
 
                 string engineName = "LANNOLOR.Mike1D.Application.exe";
-                var test = new LannolorEngineSimpleLauncher(fileOperationsSvc.ProjectFilePath, engineName);
-                test.ExtraArguments.Clear();
-                test.ExtraArguments.Add("-mz");
+                var launcher = new LannolorEngineSimpleLauncher(fileOperationsSvc.ProjectFilePath, engineName);
+                launcher.ExtraArguments.Clear();
+                launcher.ExtraArguments.Add("-mz");
 
                 IWorkspace dockManagerWorkspace = WorkItem.Workspaces["DockManagerWorkspace"];
 
@@ -239,7 +239,7 @@ namespace LANNOLOR.Amelia.SimulationModule
             	if (!dockManagerWorkspace.SmartParts.Contains(simulationView))
             		dockManagerWorkspace.Show(simulationView);
 
-                View.AttachEngineRun(test);
+                View.AttachEngineRun(launcher);
             	
                 // set enabled status to false
                 WorkItem.Commands["RunMIKE1DHD"].Status = CommandStatus.Disabled;

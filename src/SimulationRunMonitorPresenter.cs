@@ -75,20 +75,20 @@ namespace LANNOLOR.Amelia.SimulationModule
 
             try 
             {
-                DialogResult message = MessageBox.Show("Which simulation mode you want to run? \t\nYes for HD, No for RR.", 
+                DialogResult answer = MessageBox.Show("Which simulation mode you want to run? \t\nYes for HD, No for RR.", 
                     "MIKE URBAN", MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
                 // Stays NotSpecified only if the dialog returns something other than Yes, No or
                 // Cancel; the switch below then changes no run flags.
                 MUSimulationOption setSimOption = MUSimulationOption.NotSpecified;
-                if(DialogResult.Yes == message)
+                if(DialogResult.Yes == answer)
                 {
                     setSimOption = MUSimulationOption.RunHD;
                 }
-                else if(DialogResult.No == message)
+                else if(DialogResult.No == answer)
                 {
                     setSimOption = MUSimulationOption.RunRR;
                 }
-                else if(DialogResult.Cancel== message)
+                else if(DialogResult.Cancel== answer)
                 {
                     // Cancel on the mode prompt is not treated as abort: it selects the combined
                     // HD and RR run, so closing the dialog still starts a simulation.

@@ -90,7 +90,7 @@ namespace LANNOLOR.Amelia.SimulationModule.SimulationPeriodView
             this.tbSecond.Name = "tbSecond";
             this.tbSecond.Size = new System.Drawing.Size(60, 20);
             this.tbSecond.TabIndex = 13;
-            this.tbSecond.Validating += new System.ComponentModel.CancelEventHandler(this.texbox_Validating);
+            this.tbSecond.Validating += new System.ComponentModel.CancelEventHandler(this.textbox_Validating);
             // 
             // label6
             // 
@@ -107,7 +107,7 @@ namespace LANNOLOR.Amelia.SimulationModule.SimulationPeriodView
             this.tbMin.Name = "tbMin";
             this.tbMin.Size = new System.Drawing.Size(60, 20);
             this.tbMin.TabIndex = 11;
-            this.tbMin.Validating += new System.ComponentModel.CancelEventHandler(this.texbox_Validating);
+            this.tbMin.Validating += new System.ComponentModel.CancelEventHandler(this.textbox_Validating);
             // 
             // label5
             // 
@@ -124,7 +124,7 @@ namespace LANNOLOR.Amelia.SimulationModule.SimulationPeriodView
             this.tbHour.Name = "tbHour";
             this.tbHour.Size = new System.Drawing.Size(60, 20);
             this.tbHour.TabIndex = 9;
-            this.tbHour.Validating += new System.ComponentModel.CancelEventHandler(this.texbox_Validating);
+            this.tbHour.Validating += new System.ComponentModel.CancelEventHandler(this.textbox_Validating);
             // 
             // label4
             // 
@@ -150,7 +150,7 @@ namespace LANNOLOR.Amelia.SimulationModule.SimulationPeriodView
             this.tbDay.Name = "tbDay";
             this.tbDay.Size = new System.Drawing.Size(60, 20);
             this.tbDay.TabIndex = 6;
-            this.tbDay.Validating += new System.ComponentModel.CancelEventHandler(this.texbox_Validating);
+            this.tbDay.Validating += new System.ComponentModel.CancelEventHandler(this.textbox_Validating);
             // 
             // dateTimePickerEnd
             // 

@@ -109,7 +109,7 @@ namespace LANNOLOR.Amelia.SimulationModule.SimulationPeriodView
         private void dateTimePickerStart_ValueChanged(object sender, System.EventArgs e)
         {
             // When end is before start, the duration and the back node stay as they are.
-            if (_DatetiemValidation())
+            if (_DateTimeValidation())
             {
                 _CalDuration();
                 _presenter.UpdataBackNode();
@@ -122,7 +122,7 @@ namespace LANNOLOR.Amelia.SimulationModule.SimulationPeriodView
 
         private void dateTimePickerEnd_ValueChanged(object sender, System.EventArgs e)
         {
-            if (_DatetiemValidation())
+            if (_DateTimeValidation())
             {
                 _CalDuration();
                 _presenter.UpdataBackNode();
@@ -138,7 +138,7 @@ namespace LANNOLOR.Amelia.SimulationModule.SimulationPeriodView
         /// of the pickers' range, cancels validation, which keeps focus in the box, and clears it.
         /// Empty text counts as zero.
         /// </summary>
-        private void texbox_Validating(object sender, System.ComponentModel.CancelEventArgs e)
+        private void textbox_Validating(object sender, System.ComponentModel.CancelEventArgs e)
         {
             TextBox tb = (TextBox)sender;
 
@@ -168,7 +168,7 @@ namespace LANNOLOR.Amelia.SimulationModule.SimulationPeriodView
             }
         }
 
-        private bool _DatetiemValidation()
+        private bool _DateTimeValidation()
         {
             return dateTimePickerEnd.Value >= dateTimePickerStart.Value;
         }
@@ -196,7 +196,7 @@ namespace LANNOLOR.Amelia.SimulationModule.SimulationPeriodView
 
         private void _CalDuration()
         {
-            if (_DatetiemValidation())
+            if (_DateTimeValidation())
             {
                 // Splits the span into its parts, e.g. a span of 1 day 2:03:04 gives 1, 2, 3, 4.
                 // Days has no upper limit, and fractions of a second are dropped.
@@ -222,18 +222,18 @@ namespace LANNOLOR.Amelia.SimulationModule.SimulationPeriodView
             int min = 0;
             int sec = 0;
 
-            var dMesult = _TextboxIntegerValidation(tbDay, out day);
-            var hMesult = _TextboxIntegerValidation(tbHour, out hour);
-            var mMesult = _TextboxIntegerValidation(tbMin, out min);
-            var sMesult = _TextboxIntegerValidation(tbSecond, out sec);
+            var dayResult = _TextboxIntegerValidation(tbDay, out day);
+            var hourResult = _TextboxIntegerValidation(tbHour, out hour);
+            var minResult = _TextboxIntegerValidation(tbMin, out min);
+            var secResult = _TextboxIntegerValidation(tbSecond, out sec);
 
-            if (dMesult)
+            if (dayResult)
             {
-                if (hMesult)
+                if (hourResult)
                 {
-                    if (mMesult)
+                    if (minResult)
                     {
-                        if (sMesult)
+                        if (secResult)
                         {
                             //calculate end date time
                             var endtime = dateTimePickerStart.Value;

@@ -14,8 +14,8 @@ namespace LANNOLOR.Amelia.SimulationModule.Views.RunSimulationView
     {
         private const int WM_PAINT = 0xF;
 
-        private Graphics g;
-        private bool bs;
+        private Graphics graphics;
+        private bool graphicsCreated;
 
         /// <summary> 
         /// Required designer variable.
@@ -31,18 +31,18 @@ namespace LANNOLOR.Amelia.SimulationModule.Views.RunSimulationView
         {
             base.OnHandleCreated(e);
 
-            g = Graphics.FromHwnd(Handle);
+            graphics = Graphics.FromHwnd(Handle);
             
-            bs = true;
+            graphicsCreated = true;
         }
 
         protected override void OnHandleDestroyed(EventArgs e)
         {
             base.OnHandleDestroyed(e);
 
-            g.Dispose();
+            graphics.Dispose();
 
-            bs = false;
+            graphicsCreated = false;
         }
 
         protected override void OnPaint(PaintEventArgs e)
