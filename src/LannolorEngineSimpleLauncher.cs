@@ -287,8 +287,7 @@ namespace LANNOLOR.Amelia.SimulationModule
 
                 if (ProcessID == -1)
                 {
-                    string executable = Engine;
-                    string path = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, executable);
+                    string path = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, Engine);
                     string args = String.Empty;
                     if (ExtraArguments.Count > 0)
                         foreach (var item in ExtraArguments)
@@ -302,8 +301,7 @@ namespace LANNOLOR.Amelia.SimulationModule
                     // quoted, e.g. {"-a"} and C:\p\run.inp give -a  "run.inp". Only the name is
                     // passed, because the working directory is the setup file's folder.
                     pi.Arguments = args + " \"" + Path.GetFileName(filename) + "\"";
-                    DirectoryInfo dir = Directory.GetParent(filename);
-                    pi.WorkingDirectory = dir.FullName;
+                    pi.WorkingDirectory = Directory.GetParent(filename).FullName;
 
                     // Leftovers from an earlier run are removed so the monitors never read a stale
                     // log or progress file and an old kill file cannot stop the new run.
@@ -354,8 +352,7 @@ namespace LANNOLOR.Amelia.SimulationModule
             {
                 // An abort from StopMonitor ends the thread silently. Other errors show a message
                 // box from this background thread.
-                ThreadAbortException abortException = ex as ThreadAbortException;
-                if (abortException == null)
+                if (!(ex is ThreadAbortException))
                     MessageBox.Show(ex.Message);
             }
             finally
@@ -373,9 +370,7 @@ namespace LANNOLOR.Amelia.SimulationModule
             //clean up process
             try
             {
-
-                String filename = SetupFilePath;
-                File.Delete(Path.ChangeExtension(filename, "._spi_"));
+                File.Delete(Path.ChangeExtension(SetupFilePath, "._spi_"));
             }
             catch { }
         }
@@ -419,8 +414,7 @@ namespace LANNOLOR.Amelia.SimulationModule
                 // split a character. Non-ASCII bytes become '?'.
                 while ((read = fs.Read(bytes, 0, 1024)) != 0)
                 {
-                    ASCIIEncoding temp = new ASCIIEncoding();
-                    sb.Append(temp.GetString(bytes, 0, read));
+                    sb.Append(Encoding.ASCII.GetString(bytes, 0, read));
                     bytes = new byte[1024];
                 }
                 if (sb.Length > 0)

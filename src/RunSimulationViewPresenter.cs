@@ -130,7 +130,7 @@ namespace LANNOLOR.Amelia.SimulationModule
             // can say which scenario to use.
             if (activeSimRecords == null || activeSimRecords.Count != 1)
             {
-                System.Windows.Forms.MessageBox.Show("No active simulation configuration", "Error",
+                MessageBox.Show("No active simulation configuration", "Error",
                     MessageBoxButtons.OK, MessageBoxIcon.Hand);
                 return false;
             }
@@ -138,7 +138,7 @@ namespace LANNOLOR.Amelia.SimulationModule
             string scenarioSim = activeSimRecords.First().Value;
             if (string.IsNullOrEmpty(scenarioSim))
             {
-                System.Windows.Forms.MessageBox.Show("Active simulation has no scenario selected", "Error",
+                MessageBox.Show("Active simulation has no scenario selected", "Error",
                     MessageBoxButtons.OK, MessageBoxIcon.Hand);
                 return false;
             }
@@ -157,7 +157,7 @@ namespace LANNOLOR.Amelia.SimulationModule
                 IScenario scenToActivate = scenMgr.FindScenarioByName(scenarioSim);
                 if (scenToActivate == null)
                 {
-                    System.Windows.Forms.MessageBox.Show("The scenario specified in simulation doesn't exist.",
+                    MessageBox.Show("The scenario specified in simulation doesn't exist.",
                         "Error",
                         MessageBoxButtons.OK, MessageBoxIcon.Hand);
                     return false;

@@ -143,11 +143,6 @@ namespace LANNOLOR.Amelia.SimulationModule
         /// </summary>
         private void HandleControllerEvent(object sender, ControllerEventArgs args)
         {
-            MethodInvoker runSimulationDelegate = null;
-            MethodInvoker pauseRunDelegate = null;
-            MethodInvoker stopRunDelegate = null;
-            MethodInvoker failedRunDelegate = null;
-
             switch (args.State)
             {
                 case ControllerState.SetupLoaded:
@@ -190,33 +185,33 @@ namespace LANNOLOR.Amelia.SimulationModule
                             return;
                         }
                 case ControllerState.RunSetupComplete:
-                    if (runSimulationDelegate == null)
-                        runSimulationDelegate = delegate
-                                                {
-                                                    UpdateProgress(100, Color.Green);
-                                                    _timer.Stop();
-                                                };
-                    BeginInvoke(runSimulationDelegate);
+                    BeginInvoke(
+                        (MethodInvoker)delegate
+                        {
+                            UpdateProgress(100, Color.Green);
+                            _timer.Stop();
+                        }
+                        );
                     return;
                 case ControllerState.RunSetupPause:
-                    if (pauseRunDelegate == null)
-                        pauseRunDelegate = delegate
-                                           {
-                                               SetMessage("Simulation Paused");
-                                               _timer.Stop();
-                                           };
-                    BeginInvoke(pauseRunDelegate);
+                    BeginInvoke(
+                        (MethodInvoker)delegate
+                        {
+                            SetMessage("Simulation Paused");
+                            _timer.Stop();
+                        }
+                        );
                     return;
                 case ControllerState.RunSetupStop:
-                    if (stopRunDelegate == null)
-                        stopRunDelegate = delegate
-                                          {
-                                              SetMessage("Simulation stopped");
-                                              AddToText("Simulation stopped", Color.Green);
-                                              _timer.Stop();
-                                              _EnableUIElements(false);
-                                          };
-                    BeginInvoke(stopRunDelegate);
+                    BeginInvoke(
+                        (MethodInvoker)delegate
+                        {
+                            SetMessage("Simulation stopped");
+                            AddToText("Simulation stopped", Color.Green);
+                            _timer.Stop();
+                            _EnableUIElements(false);
+                        }
+                        );
                     return;
                 case ControllerState.Finalizing:
                     SetMessage("Finalizing");
@@ -231,22 +226,22 @@ namespace LANNOLOR.Amelia.SimulationModule
                     _presenter.WorkItem.EventTopics["UpdateSimSummaryTools"].Fire(this, new EventArgs(), null, PublicationScope.Global);
                     return;
                 case ControllerState.Failed:
-                    if (failedRunDelegate == null)
-                        failedRunDelegate = delegate
-                                            {
-                                                UpdateProgress(100, Color.Red);
-                                                _timer.Stop();
-                                                if (string.IsNullOrEmpty(args.AdditionalInfo))
-                                                {
-                                                    SetMessage("Failed");
-                                                }
-                                                else
-                                                {
-                                                    SetMessage("Failed: " + args.AdditionalInfo);
-                                                }
-                                                _EnableUIElements(false);
-                                            };
-                    BeginInvoke(failedRunDelegate);
+                    BeginInvoke(
+                        (MethodInvoker)delegate
+                        {
+                            UpdateProgress(100, Color.Red);
+                            _timer.Stop();
+                            if (string.IsNullOrEmpty(args.AdditionalInfo))
+                            {
+                                SetMessage("Failed");
+                            }
+                            else
+                            {
+                                SetMessage("Failed: " + args.AdditionalInfo);
+                            }
+                            _EnableUIElements(false);
+                        }
+                        );
                     return;
             }
         }

@@ -97,7 +97,7 @@ namespace LANNOLOR.Amelia.SimulationModule
 
                 // Runs after the mode is chosen because the consistency check depends on which
                 // mode will be run; a false result ends the command with no further message here.
-                if(!LANNOLOR.Amelia.SimulationModule.RunSimulationViewPresenter.VerifyScenarioConsistency(dataTableContainer, setSimOption))
+                if(!RunSimulationViewPresenter.VerifyScenarioConsistency(dataTableContainer, setSimOption))
                 {
                     return;
                 }
@@ -183,7 +183,7 @@ namespace LANNOLOR.Amelia.SimulationModule
                 
             }            
             const string topicName = "topic://RunSimulation/RunSimulationFinished";
-            var simulationFinishedTopic = (WorkItem.EventTopics[topicName]);
+            var simulationFinishedTopic = WorkItem.EventTopics[topicName];
             var eventArgs = new RunSimEndEventArgs(simOption, new string[]{ mike1dresultFilePath });
             // Published with global scope so subscribers outside this work item also receive the
             // mode and result path.

@@ -145,8 +145,7 @@ namespace LANNOLOR.Amelia.SimulationModule.SimulationPeriodView
             if (null != tb)
             {
                 var val = 0;
-                var result = _TextboxIntegerValidation(tb, out val);
-                if (result)
+                if (_TextboxIntegerValidation(tb, out val))
                 {
                     try
                     {

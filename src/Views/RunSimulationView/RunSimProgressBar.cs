@@ -51,7 +51,7 @@ namespace LANNOLOR.Amelia.SimulationModule.Views.RunSimulationView
            
             // Width scales with Value/Maximum, less a 4-pixel inset, e.g. a width of 200 at Value
             // 50 of 100 gives 96.
-            rec.Width = (int)(rec.Width * ((double)Value / (double)Maximum)) - 4; 
+            rec.Width = (int)(rec.Width * ((double)Value / Maximum)) - 4; 
 
             // The themed track is drawn only when visual styles are available; the fill is drawn
             // either way.
